@@ -246,4 +246,6 @@ namespace veltaRia.classes
         public int phase { get; set; }
         public int phases { get; set; }
     }
+
+    public enum DedupJob { aborted, initialize, create, upload, start, check_status, get_result, finished }
 }

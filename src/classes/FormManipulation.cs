@@ -1,4 +1,3 @@
-using veltaRia.classes.connections;
 using veltaRia.Properties;
 using System;
 using System.Drawing;
@@ -75,6 +74,7 @@ namespace veltaRia.classes
             // Resources are applied before the header, footer and border are added, so only the
             // designer-made controls get translated.
             this.changeTranslation(new ComponentResourceManager(this.ManipulatedForm.GetType()), this.ManipulatedForm.Controls);
+            this.updateFont(this.ManipulatedForm.Controls);
 
             // The header must come before the footer and border, because addHeader shifts every
             // control already on the form.

@@ -207,4 +207,6 @@ namespace veltaRia.forms
             return msg.DialogResult;
         }
     }
+
+    public enum MessageTypes { NotificationSuccess, NotificationError, YesNo, OkAbort }
 }
