@@ -272,7 +272,7 @@ namespace veltaRia.classes
                         Message.open(false, "class.contextmenu", Translation.get("class.api.service-unavailable"));
                         break;
                     }
-                    System.Diagnostics.Process.Start(lBrowserUri.AbsoluteUri);
+                    Translation.goToWebsite(lBrowserUri.AbsoluteUri);
                     break; 
                 }
                 default:

@@ -190,8 +190,16 @@ namespace veltaRia.classes
             return ((int)pTime.TotalHours).ToString("00") + ":" + pTime.ToString(@"mm\:ss");
         }
 
+        /// <summary>
+        /// open the page in the default browser: through the shell on Windows, through xdg-open elsewhere
+        /// </summary>
         public static void goToWebsite(string pUrl)
         {
+            if (Environment.OSVersion.Platform == PlatformID.Unix)
+            {
+                Process.Start("xdg-open", "\"" + pUrl + "\"");
+                return;
+            }
             Process.Start(pUrl);
         }
     }

@@ -77,10 +77,10 @@ namespace veltaRia.forms
                 gRows[i].InputType.SelectedIndex = 0;
                 Controls.AddRange(new Control[] { lCaption, gRows[i].InputType, gRows[i].InputValue, gRows[i].Example });
             }
-            btnOk.Top = btnCancel.Top = 50 + gRows.Count * 55;
 
             // adapt design
             formManipulation.updateDesign(true, false, true, false);
+            btnOk.Top = btnCancel.Top = gRows.Last().Example.Bottom + 10;
 
             // display texts and the descriptions as tooltips
             lHeadline.Text = Translation.get("form.additionalparameter.headline", pEntry.label);

@@ -169,6 +169,8 @@ namespace Microsoft.Office.Interop.Excel
 
         internal Hyperlinks(Range pRange) { this.gRange = pRange; }
 
+        public int Count { get { return this.gRange.Sheet.gCells.Count(lPair => lPair.Value.Hyperlink != null && this.gRange.contains(lPair.Key.Item1, lPair.Key.Item2)); } }
+
         public object Add(object pAnchor, string pAddress)
         {
             Range lAnchor = (Range)pAnchor;
