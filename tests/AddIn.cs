@@ -151,13 +151,13 @@ namespace veltaRia.tests
             catch (AggregateException) { return null; }
         }
 
-        /* The pages handed to the browser by pAction */
+        /* The pages handed to the browser by pAction, sorted (the browsers start side by side) */
         public static string[] browse(System.Action pAction)
         {
             File.Delete(BrowserLog);
             pAction();
             Thread.Sleep(3000);
-            return File.Exists(BrowserLog) ? File.ReadAllLines(BrowserLog) : new string[0];
+            return File.Exists(BrowserLog) ? File.ReadAllLines(BrowserLog).OrderBy(lPage => lPage).ToArray() : new string[0];
         }
     }
 }

@@ -158,7 +158,7 @@ namespace veltaRia.tests
             AddIn.button(lApplication, "Help/About").Execute();
             Assert.Equal("Version " + typeof(ThisAddIn).Assembly.GetName().Version, lAbout.Result);
 
-            Assert.Equal(new[] { "https://vendor.example/en/shop", "https://support.vendor.example" }, AddIn.browse(() =>
+            Assert.Equal(new[] { "https://support.vendor.example", "https://vendor.example/en/shop" }, AddIn.browse(() =>
             {
                 AddIn.button(lApplication, "Help/Shop").Execute();
                 AddIn.button(lApplication, "Help/Support").Execute();
