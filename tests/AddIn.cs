@@ -130,6 +130,20 @@ namespace veltaRia.tests
             });
         }
 
+        /* Answers the window of AdditionalParameter: OK with its first row empty (true when that keeps it open), then with pValue */
+        public static Task<bool> answer(string pValue)
+        {
+            return onWindow<veltaRia.forms.AdditionalParameter, bool>(lForm =>
+            {
+                Button lOk = (Button)lForm.Controls.Find("btnOk", true)[0];
+                lOk.PerformClick();
+                bool lKeptOpen = lForm.DialogResult == DialogResult.None;
+                lForm.Controls.Find("txtValue0", true)[0].Text = pValue;
+                lOk.PerformClick();
+                return lKeptOpen;
+            });
+        }
+
         public static string text(Form pForm, string pControl)
         {
             return pForm.Controls.Find(pControl, true)[0].Text;

@@ -57,12 +57,11 @@ namespace veltaRia.tests
         {
             var lApplication = AddIn.start("", "Id,Name,City", "1,John,Vienna", "2,anna,Graz");
             lApplication.Selection = lApplication.ActiveSheet.Range["B2:B3"];
-            Task<bool> lAsked = AddIn.onWindow<AdditionalParameter, bool>(lForm =>
-            {
-                lForm.Controls.Find("txtValue0", true)[0].Text = "C";
-                ((System.Windows.Forms.Button)lForm.Controls.Find("btnOk", true)[0]).PerformClick();
-                return true;
-            });
+            AddIn.onWindow<AdditionalParameter, bool>(lForm => true);
+            Assert.Equal(Translation.get("class.process.user-aborted"), AddIn.message(() => AddIn.button(lApplication, "Text/Join with second value").Execute()));
+            Assert.Equal("Id,Name,City", AddIn.sheet(lApplication)[0]);
+
+            Task<bool> lAsked = AddIn.answer("C");
             Task<string[]> lProgress = AddIn.onWindow<forms.Transformation, string[]>(lForm => AddIn.items(lForm));
             AddIn.button(lApplication, "Text/Join with second value").Execute();
 
@@ -75,12 +74,7 @@ namespace veltaRia.tests
         public void dedupMarksEqualRecordsInColumnsAtA()
         {
             var lApplication = AddIn.start("", "Name,City", "John,Vienna", "Anna,Graz", "JOHN,vienna", "Bob,Linz");
-            Task<bool> lAsked = AddIn.onWindow<AdditionalParameter, bool>(lForm =>
-            {
-                lForm.Controls.Find("txtValue0", true)[0].Text = "B";
-                ((System.Windows.Forms.Button)lForm.Controls.Find("btnOk", true)[0]).PerformClick();
-                return true;
-            });
+            AddIn.answer("B");
             Task<string[]> lProgress = AddIn.onWindow<forms.Dedup, string[]>(lForm => AddIn.items(lForm));
             AddIn.button(lApplication, "Tools/Find duplicates").Execute();
 
