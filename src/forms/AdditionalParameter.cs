@@ -103,13 +103,13 @@ namespace veltaRia.forms
         }
 
         /// <summary>
-        /// store the choices; a required parameter left empty keeps the window open
+        /// store the choices; a required parameter left empty (but where the selection gives it) keeps the window open
         /// </summary>
         private void btnOk_Click(object pSender, EventArgs pE)
         {
             foreach (ParameterRow lRow in gRows)
             {
-                if (lRow.Parameter.required && lRow.InputValue.Text.Trim().Length == 0)
+                if (lRow.Parameter.required && lRow.InputValue.Text.Trim().Length == 0 && lRow.Label.input_types[lRow.InputType.SelectedIndex] != "selection")
                 {
                     Message.open(false, "form.additionalparameter", Translation.get("form.additionalparameter.required", lRow.Label.label));
                     return;
