@@ -45,8 +45,6 @@ namespace Microsoft.Office.Core
     {
         private List<CommandBarControl> gControls = new List<CommandBarControl>();
 
-        public int Count { get { return this.gControls.Count; } }
-
         /* Before is a 1-based position; the control goes to the end when it is missing or past the last */
         public CommandBarControl Add(object Type, object Id, object Parameter, object Before, object Temporary)
         {

@@ -44,7 +44,7 @@ namespace Microsoft.Office.Interop.Excel
             }
         }
 
-        public static int[] parseAddress(string pAddress)
+        internal static int[] parseAddress(string pAddress)
         {
             Match lMatch = Regex.Match(pAddress.Replace("$", "").ToUpper(), "^([A-Z]+)([0-9]+)$");
             if (!lMatch.Success) { throw new ArgumentException("Invalid cell address: " + pAddress); }
