@@ -43,13 +43,13 @@ namespace veltaRia.tests
         [Fact]
         public void transformationWritesResultColumnsRightOfTheSelection()
         {
-            var lApplication = AddIn.start("", "Id,Name,City", "1,John,Vienna", "2,anna,Graz", "3,Bob,Linz");
-            lApplication.Selection = lApplication.ActiveSheet.Range["B2:B4"];
+            var lApplication = AddIn.start("", "Id,Name,City", "1,John,Vienna", "2,,Graz", "3,anna,Wels", "4,Bob,Linz");
+            lApplication.Selection = lApplication.ActiveSheet.Range["B2:B5"];
             Task<string[]> lProgress = AddIn.onWindow<forms.Transformation, string[]>(lForm => AddIn.items(lForm));
             AddIn.button(lApplication, "Text/Upper case").Execute();
 
             Assert.Equal(Translation.get("form.transformation.successful"), lProgress.Result.Last());
-            Assert.Equal(new[] { "Id,Name,Upper case,Length,City", "1,John,JOHN,4,Vienna", "2,anna,ANNA,4,Graz", "3,Bob,BOB,3,Linz" }, AddIn.sheet(lApplication));
+            Assert.Equal(new[] { "Id,Name,Upper case,Length,City", "1,John,JOHN,4,Vienna", "2,,,,Graz", "3,anna,ANNA,4,Wels", "4,Bob,BOB,3,Linz" }, AddIn.sheet(lApplication));
         }
 
         [Fact]

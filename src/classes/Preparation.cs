@@ -201,9 +201,9 @@ namespace veltaRia.classes
 
         public void writeRecordsToRow(List<Record> pRecords)
         {
-            // The result values are formatted before they are written: as one block, unless a cell
-            // carries a hyperlink, which only the cell by cell writing adds.
-            if (prepareRecordValues(ref pRecords)) { writeMatrix(pRecords); } else { writeSingeCell(pRecords); }
+            prepareRecordValues(ref pRecords);
+            // The result values are formatted before they are written.
+            writeSingeCell(pRecords);
         }
 
         private bool prepareRecordValues(ref List<Record> pRecords)
