@@ -83,8 +83,8 @@ namespace veltaRia.classes
                 ["form.about"] = "About",
                 ["form.about.version"] = "Version {0}",
                 ["form.tutorial"] = "Tutorial",
-                ["form.tutorial.headline"] = "How to use /data.mill",
-                ["form.tutorial.text"] = "1. Select the cells of one column that hold your data; row 1 holds the headers.\n2. Open the /data.mill menu with a right click on the selection.\n3. Pick an entry, and fill in what it asks for.\n4. Follow the progress window: the results are written into new columns beside your selection.",
+                ["form.tutorial.headline"] = "How to use the add-in",
+                ["form.tutorial.text"] = "1. Select the cells of one column that hold your data; row 1 holds the headers.\n2. Open the add-in's menu with a right click on the selection.\n3. Pick an entry, and fill in what it asks for.\n4. Follow the progress window: the results are written into new columns beside your selection.",
             },
             ["de"] = new Dictionary<string, string>
             {
@@ -157,8 +157,8 @@ namespace veltaRia.classes
                 ["form.about"] = "Über",
                 ["form.about.version"] = "Version {0}",
                 ["form.tutorial"] = "Anleitung",
-                ["form.tutorial.headline"] = "So verwenden Sie /data.mill",
-                ["form.tutorial.text"] = "1. Markieren Sie die Zellen einer Spalte mit Ihren Daten; Zeile 1 enthält die Überschriften.\n2. Öffnen Sie das Menü /data.mill mit einem Rechtsklick auf die Auswahl.\n3. Wählen Sie einen Eintrag und füllen Sie aus, wonach er fragt.\n4. Verfolgen Sie das Fortschrittsfenster: die Ergebnisse landen in neuen Spalten neben Ihrer Auswahl.",
+                ["form.tutorial.headline"] = "So verwenden Sie das Add-in",
+                ["form.tutorial.text"] = "1. Markieren Sie die Zellen einer Spalte mit Ihren Daten; Zeile 1 enthält die Überschriften.\n2. Öffnen Sie das Menü des Add-ins mit einem Rechtsklick auf die Auswahl.\n3. Wählen Sie einen Eintrag und füllen Sie aus, wonach er fragt.\n4. Verfolgen Sie das Fortschrittsfenster: die Ergebnisse landen in neuen Spalten neben Ihrer Auswahl.",
             },
         };
 

@@ -29,15 +29,9 @@ namespace veltaRia.forms
         private void InitializeComponent()
         {
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(About));
-            this.lHeadline = new System.Windows.Forms.Label();
             this.lVersion = new System.Windows.Forms.Label();
             this.btnClose = new System.Windows.Forms.Button();
             this.SuspendLayout();
-            // 
-            // lHeadline
-            // 
-            resources.ApplyResources(this.lHeadline, "lHeadline");
-            this.lHeadline.Name = "lHeadline";
             // 
             // lVersion
             // 
@@ -57,7 +51,6 @@ namespace veltaRia.forms
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.Controls.Add(this.btnClose);
             this.Controls.Add(this.lVersion);
-            this.Controls.Add(this.lHeadline);
             this.Name = "About";
             this.ResumeLayout(false);
             this.PerformLayout();
@@ -66,7 +59,6 @@ namespace veltaRia.forms
 
         #endregion
 
-        private System.Windows.Forms.Label lHeadline;
         private System.Windows.Forms.Label lVersion;
         private System.Windows.Forms.Button btnClose;
     }
