@@ -37,6 +37,16 @@ namespace veltaRia.tests
             ThisAddIn.GlobalSettings.set("LockSettings", "0");
             lSettings.updateSettingsFile();
             Assert.Equal(new[] { "LicenseKey=", "RemoteServer=https://gateway.vendor.example", "Locale=fr", "Counter=2", " Debug=true" }, File.ReadAllLines(AddIn.SettingsFile));
+
+            // a secondary instance, collected after the add-in saved, leaves the file as saved
+            ThisAddIn.GlobalSettings.updateSettingsFile();
+            string[] lSaved = File.ReadAllLines(AddIn.SettingsFile);
+            System.Threading.Thread lSecondary = new System.Threading.Thread(() => new Settings().set("Locale", "fr"));
+            lSecondary.Start();
+            lSecondary.Join();
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
+            Assert.Equal(lSaved, File.ReadAllLines(AddIn.SettingsFile));
         }
 
         [Theory]

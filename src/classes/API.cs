@@ -63,8 +63,11 @@ namespace veltaRia.classes
             try
             {
                 // PERFORMING REQUEST
-                HttpWebResponse lResponse = (HttpWebResponse)Request.GetResponse();
-                return new APIResponse(lResponse.StatusCode, System.Net.WebUtility.HtmlDecode(new StreamReader(lResponse.GetResponseStream()).ReadToEnd()));
+                using (HttpWebResponse lResponse = (HttpWebResponse)Request.GetResponse())
+                using (StreamReader lReader = new StreamReader(lResponse.GetResponseStream()))
+                {
+                    return new APIResponse(lResponse.StatusCode, System.Net.WebUtility.HtmlDecode(lReader.ReadToEnd()));
+                }
             }
             catch (WebException e)
             {
@@ -73,8 +76,11 @@ namespace veltaRia.classes
                     // TIMEOUT
                     return new APIResponse(HttpStatusCode.RequestTimeout, e.Message);
                 }
-                HttpWebResponse lResponse = (HttpWebResponse)e.Response;
-                return new APIResponse(lResponse.StatusCode, System.Net.WebUtility.HtmlDecode(new StreamReader(lResponse.GetResponseStream()).ReadToEnd()));
+                using (HttpWebResponse lResponse = (HttpWebResponse)e.Response)
+                using (StreamReader lReader = new StreamReader(lResponse.GetResponseStream()))
+                {
+                    return new APIResponse(lResponse.StatusCode, System.Net.WebUtility.HtmlDecode(lReader.ReadToEnd()));
+                }
             }
             catch (Exception e)
             {

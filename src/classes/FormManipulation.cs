@@ -119,7 +119,7 @@ namespace veltaRia.classes
                 }
                 else
                 {
-                    tHeadMinimize[0].Location = new Point(this.ManipulatedForm.Size.Width - 33, -6);
+                    tHeadMinimize[0].Location = new Point(this.ManipulatedForm.Size.Width - 27, -6);
                 }
             }
 

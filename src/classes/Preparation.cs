@@ -348,7 +348,7 @@ namespace veltaRia.classes
                     }
                 }
             }
-            for (int i = 0; i < Columns.Count - 1; i++)
+            for (int i = 0; i < Columns.Count; i++)
             {
                 // Simulate A1 for dedup action
                 if (Entry.action == "dedup")

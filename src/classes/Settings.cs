@@ -30,12 +30,22 @@ namespace veltaRia.classes
         }
 
         /// <summary>
-        /// Settings are written back when this object is finalized, subject to the same lock as an
-        /// explicit call.
+        /// The global settings are written back when they are finalized, subject to the same lock
+        /// as an explicit call; an error in writing is left unreported.
         /// </summary>
         ~Settings()
         {
-            this.updateSettingsFile();
+            if (ThisAddIn.GlobalSettings != this)
+                return;
+
+            try
+            {
+                this.updateSettingsFile();
+            }
+            catch (Exception)
+            {
+                // do nothing
+            }
         }
 
         public bool isDebugEnabled()
@@ -171,10 +181,10 @@ namespace veltaRia.classes
                             this.SettingsFromRegistry.Add(lKeyEntry.Value, keyValue.ToString());
                     }
 
-                    subKey.Close();
+                    subKey?.Close();
                     rk.Close();
 
-                    subKey32.Close();
+                    subKey32?.Close();
                     rk32.Close();
                 }
                 catch (Exception)

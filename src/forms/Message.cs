@@ -8,7 +8,7 @@ namespace veltaRia.forms
     public partial class Message : Form
     {
         /// <summary>
-        /// Decides which result btnYes sets; btnNo sets none of its own.
+        /// Decides which result btnYes sets; btnNo sets the preset of the type.
         /// </summary>
         private MessageTypes Type;
 
@@ -111,6 +111,9 @@ namespace veltaRia.forms
                     break;
             }
 
+            // ShowDialog clears the preset, so btnNo sets it again when clicked.
+            btnNo.DialogResult = DialogResult;
+
             // display texts
             lHeadline.Text = Translation.get(pTitle);
             // The message text is shown as given, while the headline is looked up by the full
@@ -158,8 +161,8 @@ namespace veltaRia.forms
         /// <param name="pE"></param>
         private void btnClose_Click(object pSender, EventArgs pE)
         {
-            // Wired to btnNo; closing here leaves DialogResult as the constructor or btnYes left
-            // it.
+            // Wired to btnNo, which has set its DialogResult (the constructor's preset) before this
+            // closes.
             Close();
         }
 
@@ -203,8 +206,10 @@ namespace veltaRia.forms
                 msg.ShowDialog();
             }
 
-            // return button pressed by user
-            return msg.DialogResult;
+            // return button pressed by user, then release the window
+            DialogResult lResult = msg.DialogResult;
+            msg.Dispose();
+            return lResult;
         }
     }
 
