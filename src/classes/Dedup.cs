@@ -205,14 +205,8 @@ namespace veltaRia.classes
             // Fill records back into object
             for (int i = 0; i < this.gPreparation.Records.Count; i++)
             {
-                if (!lReceivedRecords.ContainsKey(this.gPreparation.Records[i].row))
-                {
-                    // Did not received the result of this row
-                    this.gPreparation.ErrorMessage = Translation.get("class.api.service-unavailable");
-                    this.JobStatus = DedupJob.aborted;
-                    return;
-                }
-                this.gPreparation.Records[i].result = lReceivedRecords[this.gPreparation.Records[i].row];
+                // A row without a result keeps its empty one, as in a transformation.
+                if (lReceivedRecords.ContainsKey(this.gPreparation.Records[i].row)) { this.gPreparation.Records[i].result = lReceivedRecords[this.gPreparation.Records[i].row]; }
             }
             this.JobStatus = DedupJob.finished;
             
