@@ -53,8 +53,6 @@ namespace veltaRia.tests
         /* Excel with a worksheet of the given CSV rows, and the add-in started with the settings file */
         public static Microsoft.Office.Interop.Excel.Application start(string pSettings, params string[] pRows)
         {
-            // Excel starts one add-in a process: the settings of the previous one are not written back
-            if (ThisAddIn.GlobalSettings != null) { GC.SuppressFinalize(ThisAddIn.GlobalSettings); }
             Directory.CreateDirectory(Path.GetDirectoryName(SettingsFile));
             File.WriteAllText(SettingsFile, "RemoteServer=" + Service.BaseUrl + "\nLicenseKey=test\nMessagebox=0\n" + pSettings);
             Microsoft.Office.Interop.Excel.Application lApplication = new Microsoft.Office.Interop.Excel.Application();

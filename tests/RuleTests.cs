@@ -22,7 +22,6 @@ namespace veltaRia.tests
             AddIn.start("");
             File.WriteAllText(AddIn.SettingsFile, "Locale= de \nCounter=1\nCounter=2\nnot a setting\nUrl=a=b\n Debug=true\n");
             Settings lSettings = new Settings();
-            GC.SuppressFinalize(lSettings);
             Assert.Equal("de", lSettings.get("Locale"));
             Assert.Equal("2", lSettings.get("Counter"));
             Assert.Equal("https://gateway.vendor.example", lSettings.get("RemoteServer"));
