@@ -44,11 +44,11 @@ namespace veltaRia.classes
             }
             else
             {
-                API API = new API(ThisAddIn.GlobalSettings.get("RemoteServer"), "/ping", "GET");
+                API PingRequest = new API(ThisAddIn.GlobalSettings.get("RemoteServer"), "/ping", "GET");
                 // The reachability check waits up to 10000 on the ping call. Any status other than
                 // 200 OK aborts before the sheet is touched.
-                APIResponse APIResponse = API.sendRequest(null, false, 10000);
-                if (APIResponse.status_code != System.Net.HttpStatusCode.OK)
+                APIResponse PingResponse = PingRequest.sendRequest(null, false, 10000);
+                if (PingResponse.status_code != System.Net.HttpStatusCode.OK)
                 {
                     Message.open(false, "class.process", Translation.get("class.api.service-unavailable"));
                     return false;
@@ -178,11 +178,11 @@ namespace veltaRia.classes
                     }
                 }
             }
-            string Index = getColumnName(SelectedCells.Column + 1) + "1";
+            string Address = getColumnName(SelectedCells.Column + 1) + "1";
             // Simulate A1 for dedup action
             if (Entry.action == "dedup")
             {
-                Index = "A1";
+                Address = "A1";
             }
             // Each insert happens at the same address and pushes the previously inserted columns
             // to the right. Iterating from the last index down to 0 therefore leaves column_index
@@ -190,12 +190,12 @@ namespace veltaRia.classes
             // to run 0 through Count-1.
             for (int i = Columns.Count - 1; i >= 0; i--)
             {
-                ActiveWorksheet.Range[Index].EntireColumn.Insert(Excel.XlInsertShiftDirection.xlShiftToRight, Excel.XlInsertFormatOrigin.xlFormatFromRightOrBelow);
-                ActiveWorksheet.Range[Index].EntireColumn.NumberFormat = Columns[i]["type"];
-                ActiveWorksheet.Range[Index].EntireColumn.Hyperlinks.Delete();
-                ActiveWorksheet.Range[Index].Value = Columns[i]["name"];
-                ActiveWorksheet.Range[Index].WrapText = Columns[i]["wrap"] == "y";
-                ActiveWorksheet.Range[Index].EntireColumn.AutoFit();
+                ActiveWorksheet.Range[Address].EntireColumn.Insert(Excel.XlInsertShiftDirection.xlShiftToRight, Excel.XlInsertFormatOrigin.xlFormatFromRightOrBelow);
+                ActiveWorksheet.Range[Address].EntireColumn.NumberFormat = Columns[i]["type"];
+                ActiveWorksheet.Range[Address].EntireColumn.Hyperlinks.Delete();
+                ActiveWorksheet.Range[Address].Value = Columns[i]["name"];
+                ActiveWorksheet.Range[Address].WrapText = Columns[i]["wrap"] == "y";
+                ActiveWorksheet.Range[Address].EntireColumn.AutoFit();
             }
         }
 
@@ -203,12 +203,12 @@ namespace veltaRia.classes
         {
             prepareRecordValues(ref pRecords);
             // The result values are formatted before they are written.
-            writeSingeCell(pRecords);
+            writeSingleCell(pRecords);
         }
 
         private bool prepareRecordValues(ref List<Record> pRecords)
         {
-            bool Hyperlinks = false;
+            bool HasHyperlinks = false;
             for (int i = 0; i < pRecords.Count; i++)
             {
                 foreach (ContextMenuEntryResponse Response in Entry.response)
@@ -254,16 +254,16 @@ namespace veltaRia.classes
                             Cell.Add("value", (Response.prefix + value + Response.suffix).Trim());
                             Cell.Add("hyperlink", Response.hyperlink.Trim());
                             pRecords[i].cell.Add(ColumnIndex, Cell);
-                            Hyperlinks |= (Response.hyperlink.Length > 0);
+                            HasHyperlinks |= (Response.hyperlink.Length > 0);
                         }
                     }
                 }
             }
             // Returns true only when none of the prepared cells carries a hyperlink.
-            return !Hyperlinks;
+            return !HasHyperlinks;
         }
 
-        private void writeSingeCell(List<Record> pRecords)
+        private void writeSingleCell(List<Record> pRecords)
         {
             foreach (Record Record in pRecords)
             {
@@ -300,10 +300,10 @@ namespace veltaRia.classes
             // The block runs from the first record's row to the last record's row. Each matrix row
             // corresponds to the next sheet row only if the records' rows are consecutive and
             // ascending.
-            Excel.Range C1 = ActiveWorksheet.Cells[Convert.ToInt32(pRecords[0].row), pRecords[0].cell.Min(k => k.Key)];
-            Excel.Range C2 = ActiveWorksheet.Cells[Convert.ToInt32(pRecords[pRecords.Count - 1].row), pRecords[0].cell.Max(k => k.Key)];
-            Excel.Range C = ActiveWorksheet.Range[C1, C2];
-            C.Value2 = Matrix;
+            Excel.Range FirstCell = ActiveWorksheet.Cells[Convert.ToInt32(pRecords[0].row), pRecords[0].cell.Min(k => k.Key)];
+            Excel.Range LastCell = ActiveWorksheet.Cells[Convert.ToInt32(pRecords[pRecords.Count - 1].row), pRecords[0].cell.Max(k => k.Key)];
+            Excel.Range Block = ActiveWorksheet.Range[FirstCell, LastCell];
+            Block.Value2 = Matrix;
             NumberOfRecordsWritten += pRecords.Count;
         }
 
@@ -311,17 +311,17 @@ namespace veltaRia.classes
         {
             // The same dictionary instance is assigned to every record, so all of them share one
             // result object holding the reason text for each displayed response.
-            Dictionary<string, string> OB = new Dictionary<string, string>();
+            Dictionary<string, string> DummyResult = new Dictionary<string, string>();
             foreach (ContextMenuEntryResponse Response in Entry.response)
             {
                 if (Response.display_column)
                 {
-                    OB.Add(Response.name, pReason);
+                    DummyResult.Add(Response.name, pReason);
                 }
             }
             for (int i = 0; i < pRecords.Count; i++)
             {
-                pRecords[i].result = OB;
+                pRecords[i].result = DummyResult;
             }
         }
 
@@ -370,9 +370,8 @@ namespace veltaRia.classes
             {
                 // Letters are read as A=1 through Z=26, so "AB" becomes 1 * 26 + 2 = 28. The input
                 // is upper-cased first, so "ab" gives the same result.
-                int ChunkCharacterCode = (int)pColumnName[i];
-                int ChunkValue = ChunkCharacterCode - 64;
-                Result = Result * 26 + ChunkValue;
+                int LetterValue = pColumnName[i] - 64;
+                Result = Result * 26 + LetterValue;
             }
             return Result;
         }
@@ -394,24 +393,24 @@ namespace veltaRia.classes
 
         public static string convertRecordsToJson(List<Record> pRecords)
         {
-            Dictionary<string, Dictionary<string, string>> R = new Dictionary<string, Dictionary<string, string>>();
+            Dictionary<string, Dictionary<string, string>> DataByRow = new Dictionary<string, Dictionary<string, string>>();
             foreach (Record Record in pRecords)
             {
                 // Row keys must be unique, because Add throws on a duplicate row and that throw is
                 // outside the try block.
-                R.Add(Record.row, Record.data);
+                DataByRow.Add(Record.row, Record.data);
             }
-            string JO;
+            string Json;
             try
             {
-                JO = new JavaScriptSerializer().Serialize(R);
+                Json = new JavaScriptSerializer().Serialize(DataByRow);
             }
             catch (Exception)
             {
                 // A serialization failure yields an empty string, not an exception.
-                JO = "";
+                Json = "";
             }
-            return JO;
+            return Json;
         }
 
     }
