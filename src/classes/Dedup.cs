@@ -40,11 +40,11 @@ namespace veltaRia.classes
 
             API lApi = new API(this.gPreparation.Entry.url, "/create", this.gPreparation.Entry.method);
             Dictionary<String, String> lParameters = new Dictionary<String, String>();
-            foreach (ContextMenuEntryFixedParameter gParameter in this.gPreparation.Entry.fixed_input)
+            foreach (ContextMenuEntryFixedParameter lParameter in this.gPreparation.Entry.fixed_input)
             {
-                if (gParameter.name == "matrix")
+                if (lParameter.name == "matrix")
                 {
-                    lParameters.Add(gParameter.name, gParameter.value);
+                    lParameters.Add(lParameter.name, lParameter.value);
                     break;
                 }
             }
@@ -226,8 +226,7 @@ namespace veltaRia.classes
             lParameters.Add("records", lRecords);
 
             API lApi = new API(this.gPreparation.Entry.url, "/upload", this.gPreparation.Entry.method);
-            APIResponse lResponse = lApi.sendRequest(lParameters, true, 10000 + 150 * pRecords.Count);
-            return lResponse;
+            return lApi.sendRequest(lParameters, true, 10000 + 150 * pRecords.Count);
         }
 
         private Boolean performUploadAPIResponse(APIResponse pResponse)

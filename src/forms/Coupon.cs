@@ -74,8 +74,7 @@ namespace veltaRia.forms
                     try
                     {
                         // decode server answer
-                        JavaScriptSerializer ser = new JavaScriptSerializer();
-                        CreditCoupon couponResponse = ser.Deserialize<CreditCoupon>(response.body);
+                        CreditCoupon couponResponse = new JavaScriptSerializer().Deserialize<CreditCoupon>(response.body);
 
                         // show success message
                         Message.open(true, "form.coupon", Translation.get("form.coupon.encashed", Translation.formatInteger(Convert.ToInt32(couponResponse.credits_earned))));
